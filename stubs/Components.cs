@@ -79,6 +79,7 @@ namespace UnityEngine.SceneManagement {
     /// <summary>
     /// A scene is a name and the code that builds it, registered by the start. A load asked for in
     /// a frame happens at its end and drops every object first; outside a frame it happens at once.
+    /// The new scene's scripts start as soon as it is built, so nothing can come before their Start.
     /// </summary>
     public static class SceneManager {
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
@@ -105,6 +106,7 @@ namespace UnityEngine.SceneManagement {
                 active = pending;
                 pending = null;
                 scenes[active]();
+                Engine.StartScripts();
             }
         }
     }

@@ -108,12 +108,7 @@ namespace UnityEngine {
         public static void Frame(float deltaTime) {
             Time.deltaTime = deltaTime;
             inFrame = true;
-            foreach (MonoBehaviour script in Scripts()) {
-                if (!script.started) {
-                    script.started = true;
-                    Send(script, "Start");
-                }
-            }
+            StartScripts();
             Triggers();
             foreach (MonoBehaviour script in Scripts()) {
                 if (script.started && script.gameObject.activeSelf) {
@@ -125,6 +120,15 @@ namespace UnityEngine {
             doomed.Clear();
             Input.EndFrame();
             SceneManagement.SceneManager.LoadPending();
+        }
+
+        internal static void StartScripts() {
+            foreach (MonoBehaviour script in Scripts()) {
+                if (!script.started) {
+                    script.started = true;
+                    Send(script, "Start");
+                }
+            }
         }
 
         static List<MonoBehaviour> Scripts() {
