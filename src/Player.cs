@@ -178,6 +178,7 @@ public class Player : MonoBehaviour {
         //Dialogue management
         if(DialogueQueue.Count > 0 && Dialogue == "") {
             txtpos = 0; 
+            displaydialogue = "";
             Dialogue = DialogueQueue[0];
             DialogueQueue.RemoveAt(0);
             DialogueText.GetComponent<TextMesh>().text = "";
@@ -402,8 +403,8 @@ public class Player : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only SoundA clears the current interaction on exit; leaving other triggers keeps the prompt
-    /// up.
+    /// Leaving Area3 hides it; leaving any other trigger but the last door's and the last one clears
+    /// the current interaction.
     /// </summary>
     private void OnTriggerExit(Collider other) {
         if (other.tag == "Area3") {
@@ -411,7 +412,7 @@ public class Player : MonoBehaviour {
         }
         else if (other.tag == "lastdoor" || other.tag == "Lasttrig") {
         }
-        else if (other.tag == "SoundA") {
+        else {
             trigger = null;
             prompt.SetActive(false);
             interact = false;

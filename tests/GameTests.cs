@@ -313,4 +313,23 @@ public class GameTests {
         Assert.Equal((0f, 0.8f), offsets[48]);
         Assert.Equal((0.1f, 0.2f), (torch.mainTextureScale.x, torch.mainTextureScale.y));
     }
+
+    [Fact]
+    public void LeavingASignClearsItsPrompt() {
+        Begin();
+        WalkTo(4.5f);
+        Assert.False(player.prompt.activeSelf);
+        Run(1, interact: 1);
+        Assert.Equal("", player.Dialogue);
+    }
+
+    [Fact]
+    public void ActivatedNameIsTypedEvenWhenItWasShown() {
+        Begin();
+        Look(9);
+        Assert.Equal("ROSE", Text);
+        menu.Activate();
+        Run(60);
+        Assert.Equal("ROSE", Text);
+    }
 }
