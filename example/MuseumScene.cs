@@ -89,6 +89,7 @@ public static class MuseumScene {
         p.cresend = Sound(player, "cresend");
     }
 
+    // An object on the z axis, unless y or x is given.
     static GameObject Make(string name, float z = 0, float y = 0, float x = 0) {
         GameObject obj = new GameObject(name);
         obj.transform.position = new Vector3(x, y, z);
