@@ -191,19 +191,17 @@ public class Player : MonoBehaviour {
             // units per second.
             if (dd.localPosition.y > -1.2) {
                 dd.Translate(new Vector3(0, -Time.deltaTime * 0.5f));
-                if (dd.localPosition.y > -0.8f) {
-                    // Set on localPosition changes only a copy of the vector, so this line leaves
-                    // the panel where it is.
-                    dd.localPosition.Set(0,-0.8f,0);
+                if (dd.localPosition.y < -1.2f) {
+                    dd.localPosition = new Vector3(0, -1.2f, 0);
                 }
             }
         }
 
         else {
-            if (dd.localPosition.y < -0.8) {
+            if (dd.localPosition.y < -0.8f) {
                 dd.Translate(new Vector3(0, Time.deltaTime * 0.5f));
-                if (dd.localPosition.y < -1.2f) {
-                    dd.localPosition.Set(0, -1.2f, 0);
+                if (dd.localPosition.y > -0.8f) {
+                    dd.localPosition = new Vector3(0, -0.8f, 0);
                 }
             }
             else {
