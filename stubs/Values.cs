@@ -15,12 +15,6 @@ namespace UnityEngine {
             this.z = z;
         }
 
-        public void Set(float newX, float newY, float newZ) {
-            x = newX;
-            y = newY;
-            z = newZ;
-        }
-
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
