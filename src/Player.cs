@@ -111,7 +111,7 @@ public class Player : MonoBehaviour {
     string cypher(string text, int cyphnum){
         string final = "";
         for(int i = 0; i < text.Length; i++) {
-            int letter = (int)text[i];
+            int letter = text[i];
             //A = 65, Z = 90
             letter -= ((1 + cyphnum) - cypherprogress);
             if(letter < 65) {
@@ -358,10 +358,10 @@ public class Player : MonoBehaviour {
         }
 
         //texture offsetting lets you index the frame that is being animated in a large texture filled with a bunch of subframes.
-        float u = (float)frame/(float)totalframes;
+        float u = (float)frame/totalframes;
 
         GetComponent<Renderer>().material.mainTextureOffset = new Vector2(u, 0.0f);
-        GetComponent<Renderer>().material.mainTextureScale = new Vector2(1.0f/(float)totalframes, 1f);
+        GetComponent<Renderer>().material.mainTextureScale = new Vector2(1.0f/totalframes, 1f);
         
     }
 

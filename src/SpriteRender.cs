@@ -31,7 +31,7 @@ public class SpriteRender : MonoBehaviour {
         float u = (frame % 10) / 10.0f;
         // Rows are counted from the top, while texture v runs upward; with 49 frames there are
         // five rows, so frame 0 gives v = 4/5 and frame 40 gives v = 0.
-        float v = (float)(totalframes/10-(frame/10))/(float)(totalframes/10+1);
+        float v = (float)(totalframes/10-(frame/10))/(totalframes/10+1);
         GetComponent<Renderer>().material.mainTextureOffset = new Vector2(u, v);
         GetComponent<Renderer>().material.mainTextureScale = new Vector2(1.0f/10.0f, 1.0f/(totalframes/10+1));
     }
